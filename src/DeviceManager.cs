@@ -107,8 +107,8 @@ namespace PritaTra
 		
 		public void LoadFile(string path, int channel, OutputWindow pipeWindow)
 		{
-			// The worker reads the channel as one digit at index 12 and the path from index 14.
-			// Only channels 0 to 9 survive that parse.
+			// The worker reads the channel up to the first space after "loadlogfile ", and the
+			// path after that space.
 			string commandstr = "loadlogfile " + channel + " " + path;
 
 			lock (sCommandLock) {
@@ -400,15 +400,16 @@ namespace PritaTra
 				}
 				else if (container.Command.StartsWith("loadlogfile")) {
 					// Expects the layout built by LoadFile: "loadlogfile " is 12 characters, then
-					// one channel digit, then a space.
-					int channel = int.Parse(container.Command.Substring(12, 1));
-					string path = container.Command.Substring(14);
+					// the channel number, then a space and the path.
+					int space = container.Command.IndexOf(' ', 12);
+					int channel = int.Parse(container.Command.Substring(12, space - 12));
+					string path = container.Command.Substring(space + 1);
 
 					this.ReadAndLoadFile(path, channel);
 				}
 				else if (container.Command.StartsWith("loadstring")) {
-					// "loadstring " is 11 characters, so the channel digit sits at index 11.
-					int channel = int.Parse(container.Command.Substring(11, 1));
+					// "loadstring " is 11 characters, so the channel number starts at index 11.
+					int channel = int.Parse(container.Command.Substring(11));
 					
 					if (container.Payload is string) {
 						string text = (string)container.Payload;

@@ -128,6 +128,7 @@ namespace PritaTra
 				dadContainer.SaveToXml(al);
 				node.AppendChild(al);
 			}
+			SettingsManager.Instance.FlushSettingsFile();
 			if (kCmd_DragAndDropListChanged != null)
 				kCmd_DragAndDropListChanged(this, EventArgs.Empty);
 		}

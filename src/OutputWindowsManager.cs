@@ -162,9 +162,31 @@ namespace PritaTra
             }
         }
 
+        /// <summary>
+        /// Import a window definition written by ExportWindow and add it to the list.  The
+        /// window gets a new ID when its old one is taken.
+        /// </summary>
         /// <param name="filePath"> The path at which the file resides </param>
         public void ImportWindow(string filePath)
         {
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.Load(filePath);
+
+                OutputWindowContainer container = new OutputWindowContainer();
+                container.RestoreFromXml(doc.DocumentElement);
+                if (FindContainerWithID(container.ContainerID) != null)
+                {
+                    container.ContainerID = DateTime.Now.Ticks;
+                }
+                AddWindowContainer(container);
+            }
+            catch(Exception e)
+            {
+                Console.WriteLine("OutputWindowsManager.ImportWindow() caught XML exception!");
+                Console.WriteLine(e.ToString());
+            }
         }
 
         /// <summary>

@@ -24,6 +24,20 @@ namespace PritaTra {
     /// </summary>
     private System.ComponentModel.Container components;
 
+    /// <summary>
+    /// The one Profiles window, created when first asked for or after the last one was disposed.
+    /// </summary>
+    public static ProfilesWindow Instance {
+      get {
+        lock(sLock) {
+          if(sInstance == null) {
+            sInstance= new ProfilesWindow();
+          }
+        }
+        return sInstance;
+      }
+    }
+
     public ProfilesWindow() {
       //
       // Required for Windows Form Designer support
