@@ -77,11 +77,10 @@ namespace PritaTra
 				DataGrid.HitTestInfo hitTestInfo = base.HitTest(args.X, args.Y);
 
 				if (hitTestInfo.Type == DataGrid.HitTestType.Cell) {
-					// Reads the current cell, not the hit cell. This relies on the mouse-down
-					// having already moved the current cell to the clicked one.
-					string text = Convert.ToString(this[base.CurrentCell.RowNumber,
-						base.CurrentCell.ColumnNumber]);
-					DataGridColumnStyle columnStyle = tableStyle.GridColumnStyles[base.CurrentCell.ColumnNumber];
+					// Reads the hit cell: the grid may not have moved its current cell to the
+					// clicked one yet.
+					string text = Convert.ToString(this[hitTestInfo.Row, hitTestInfo.Column]);
+					DataGridColumnStyle columnStyle = tableStyle.GridColumnStyles[hitTestInfo.Column];
 
 					// A subscriber, if there is one, replaces the built-in handling and no window
 					// opens here.
