@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+
+namespace PritaTra.Tests
+{
+	/// <summary>
+	/// Starts the program once for all tests, as Main does: the main window runs its message loop
+	/// on its own thread, with the stand-in device answering from stubs/edll/device.txt and the
+	/// settings file in a temporary folder. Tests act on the UI thread through Ui.
+	/// </summary>
+	public class ProgramFixture : IDisposable
+	{
+		public readonly string Folder;
+		private readonly Thread mUiThread;
+
+		public ProgramFixture()
+		{
+			Folder = Path.Combine(Path.GetTempPath(), "PritaTra.Tests." + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Folder);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+			Environment.SetEnvironmentVariable("EDLL_SCRIPT", Path.Combine(RepositoryFolder, "stubs", "edll", "device.txt"));
+
+			ManualResetEvent created = new ManualResetEvent(false);
+			mUiThread = new Thread(() => {
+				MainWindow window = MainWindow.Instance;
+				created.Set();
+				Application.Run(window);
+			});
+			mUiThread.SetApartmentState(ApartmentState.STA);
+			mUiThread.Start();
+			created.WaitOne();
+			WaitFor(() => MainWindow.Instance.IsHandleCreated && DeviceManager.Instance.Online);
+		}
+
+		public static string RepositoryFolder
+		{
+			get
+			{
+				string folder = AppDomain.CurrentDomain.BaseDirectory;
+				while (!Directory.Exists(Path.Combine(folder, "stubs")))
+					folder = Path.GetDirectoryName(folder);
+				return folder;
+			}
+		}
+
+		/// <summary>
+		/// Settings.xml as it is on disk now.
+		/// </summary>
+		public XmlDocument SettingsFile
+		{
+			get
+			{
+				XmlDocument document = new XmlDocument();
+				document.Load(Path.Combine(Folder, "PritaTra", "Settings.xml"));
+				return document;
+			}
+		}
+
+		public T Ui<T>(Func<T> function)
+		{
+			return (T)MainWindow.Instance.Invoke(function);
+		}
+
+		public void Ui(Action action)
+		{
+			MainWindow.Instance.Invoke(action);
+		}
+
+		/// <summary>
+		/// Runs an action that opens a modal dialog, without waiting for it to return.
+		/// </summary>
+		public void UiBegin(Action action)
+		{
+			MainWindow.Instance.BeginInvoke(action);
+		}
+
+		public OutputWindow Window(string name)
+		{
+			return Ui(() => {
+				foreach (Form child in MainWindow.Instance.MdiChildren)
+					if (child is OutputWindow && ((OutputWindow)child).WindowName == name)
+						return (OutputWindow)child;
+				return null;
+			});
+		}
+
+		public string TextOf(OutputWindow window)
+		{
+			return Ui(() => Find(window, "mTextBox").Text);
+		}
+
+		public static Control Find(Control parent, string name)
+		{
+			return parent.Controls.Find(name, true)[0];
+		}
+
+		/// <summary>
+		/// Calls a member that is not public, as the form's own events would.
+		/// </summary>
+		public static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance |
+				System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, args);
+		}
+
+		/// <summary>
+		/// Types a command into the main window's command field and presses Return.
+		/// </summary>
+		public void Type(string command)
+		{
+			Ui(() => {
+				Control field = Find(MainWindow.Instance, "mCommandInputField");
+				field.Text = command;
+				Call(field, "ProcessDialogKey", Keys.Return);
+			});
+		}
+
+		/// <summary>
+		/// Waits until the device has answered everything sent so far: a marker command is sent
+		/// last and its reply awaited in Syslog.
+		/// </summary>
+		public void WaitForDevice()
+		{
+			string marker = "marker-" + Guid.NewGuid().ToString("N");
+			DeviceManager.Instance.ExecuteCommand(marker);
+			WaitFor(() => TextOf(Window("Syslog")).Contains("unknown command: " + marker));
+		}
+
+		public static void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(20);
+			while (!condition())
+			{
+				if (DateTime.Now > end)
+					throw new TimeoutException("condition not met");
+				Thread.Sleep(50);
+			}
+		}
+
+		public void Dispose()
+		{
+			Ui(() => MainWindow.Instance.Close());
+			mUiThread.Join(10000);
+		}
+	}
+
+	[CollectionDefinition("Program")]
+	public class ProgramCollection : ICollectionFixture<ProgramFixture>
+	{
+	}
+}
