@@ -423,7 +423,7 @@ namespace PritaTra
 		/// Sends the enabled mapping for the file's extension as COMMAND "PATH"; a .png asks first
 		/// when ConfirmUploadImage is on. A file with no mapping does nothing.
 		/// </summary>
-		internal void RunDroppedFile(string path)
+		private void RunDroppedFile(string path)
 		{
 			string extension = Path.GetExtension(path).TrimStart('.');
 			DragAndDropContainer mapping = DragAndDropManager.Instance.GetMappingForExtension(extension);

@@ -130,6 +130,48 @@ namespace PritaTra.Tests
 			WaitFor(() => TextOf(Window("Syslog")).Contains("unknown command: " + marker));
 		}
 
+		/// <summary>
+		/// Waits for an open form of the named type, such as a modal dialog or "MessageBoxForm".
+		/// </summary>
+		public Form WaitForForm(string typeName)
+		{
+			Form found = null;
+			WaitFor(() => (found = Ui(() => {
+				foreach (Form form in Application.OpenForms)
+					if (form.GetType().Name == typeName && form.Visible)
+						return form;
+				return null;
+			})) != null);
+			return found;
+		}
+
+		/// <summary>
+		/// Clicks the button with this text on an open form, as a user answers a dialog.
+		/// </summary>
+		public void Click(Form form, string buttonText)
+		{
+			Ui(() => {
+				foreach (Control control in AllControls(form))
+					if (control is Button && control.Text == buttonText)
+					{
+						((Button)control).PerformClick();
+						return;
+					}
+				throw new InvalidOperationException("no button " + buttonText);
+			});
+		}
+
+		private static System.Collections.Generic.List<Control> AllControls(Control parent)
+		{
+			System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
+			foreach (Control child in parent.Controls)
+			{
+				all.Add(child);
+				all.AddRange(AllControls(child));
+			}
+			return all;
+		}
+
 		public static void WaitFor(Func<bool> condition)
 		{
 			DateTime end = DateTime.Now.AddSeconds(20);
