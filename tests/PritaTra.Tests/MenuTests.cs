@@ -66,8 +66,7 @@ namespace PritaTra.Tests
 			Form dialog = mProgram.WaitForForm("LoadFileChannelDialog");
 			mProgram.Ui(() => ((LoadFileChannelDialog)dialog).Channel = 4);
 			mProgram.Click(dialog, "OK");
-			mProgram.WaitForDevice();
-			Assert.Contains("pasted line", mProgram.TextOf(mProgram.Window("Netlog")));
+			ProgramFixture.WaitFor(() => mProgram.TextOf(mProgram.Window("Netlog")).Contains("pasted line"));
 		}
 
 		[Fact]
@@ -151,6 +150,7 @@ namespace PritaTra.Tests
 				return (Form)edit;
 			});
 			mProgram.Click(dialog, "OK");
+			mProgram.Sync();
 			DragAndDropContainer mapping = DragAndDropManager.Instance.GetMappingForExtension("hex");
 			Assert.Equal("loadhex", mapping.Command);
 			Assert.Contains(mapping, mProgram.Ui(() => new ArrayList(list.Items)).ToArray());
@@ -170,6 +170,7 @@ namespace PritaTra.Tests
 			Form edited = mProgram.Ui(() => { DragAndDropEditDialog edit = new DragAndDropEditDialog(mapping); edit.Show(); return (Form)edit; });
 			mProgram.Ui(() => ProgramFixture.Find(edited, "mCommandTextBox").Text = "burnhex");
 			mProgram.Click(edited, "OK");
+			mProgram.Sync();
 			Assert.Contains("<command>burnhex</command>", mProgram.SettingsFile.OuterXml);
 
 			mProgram.Ui(() => {

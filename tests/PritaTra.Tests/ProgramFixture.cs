@@ -54,20 +54,47 @@ namespace PritaTra.Tests
 		{
 			get
 			{
-				XmlDocument document = new XmlDocument();
-				document.Load(Path.Combine(Folder, "PritaTra", "Settings.xml"));
-				return document;
+				// The program may be writing the file at this moment; then it is read again.
+				for (int attempt = 0; ; attempt++)
+				{
+					try
+					{
+						XmlDocument document = new XmlDocument();
+						document.Load(Path.Combine(Folder, "PritaTra", "Settings.xml"));
+						return document;
+					}
+					catch (XmlException) when (attempt < 20)
+					{
+						Thread.Sleep(50);
+					}
+				}
 			}
 		}
 
+		/// <summary>
+		/// Runs a function on the UI thread and returns its result; a UI thread that does not get
+		/// to it in time fails the test instead of hanging it.
+		/// </summary>
 		public T Ui<T>(Func<T> function)
 		{
-			return (T)MainWindow.Instance.Invoke(function);
+			if (!MainWindow.Instance.InvokeRequired)
+				return function();
+			T value = default(T);
+			Exception error = null;
+			IAsyncResult result = MainWindow.Instance.BeginInvoke((Action)(() => {
+				try { value = function(); }
+				catch (Exception e) { error = e; }
+			}));
+			if (!result.AsyncWaitHandle.WaitOne(20000))
+				throw new TimeoutException("the UI thread did not answer");
+			if (error != null)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+			return value;
 		}
 
 		public void Ui(Action action)
 		{
-			MainWindow.Instance.Invoke(action);
+			Ui(() => { action(); return true; });
 		}
 
 		/// <summary>
@@ -130,6 +157,11 @@ namespace PritaTra.Tests
 			WaitFor(() => TextOf(Window("Syslog")).Contains("unknown command: " + marker));
 		}
 
+		public void Sync()
+		{
+			Ui(() => { });
+		}
+
 		/// <summary>
 		/// Waits for an open form of the named type, such as a modal dialog or "MessageBoxForm".
 		/// </summary>
@@ -146,22 +178,22 @@ namespace PritaTra.Tests
 		}
 
 		/// <summary>
-		/// Clicks the button with this text on an open form, as a user answers a dialog.
+		/// Clicks the button with this text on an open form, as a user answers a dialog. The click
+		/// is not waited for, since it may open a message box of its own; Sync waits for it where
+		/// it opens none.
 		/// </summary>
 		public void Click(Form form, string buttonText)
 		{
-			Ui(() => {
+			Button button = Ui(() => {
 				foreach (Control control in AllControls(form))
 					if (control is Button && control.Text == buttonText)
-					{
-						((Button)control).PerformClick();
-						return;
-					}
+						return (Button)control;
 				throw new InvalidOperationException("no button " + buttonText);
 			});
+			UiBegin(() => button.PerformClick());
 		}
 
-		private static System.Collections.Generic.List<Control> AllControls(Control parent)
+		public static System.Collections.Generic.List<Control> AllControls(Control parent)
 		{
 			System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
 			foreach (Control child in parent.Controls)
