@@ -447,12 +447,14 @@ namespace PritaTra
 					mCurrentController.DeviceExecuteCommand(container.Command);
 				}
 
-				// The command is marked complete and cleared under the lock, so output arriving
-				// later is not added to this command.
+				// The command is cleared under the lock, so output arriving later is not added to
+				// this command. It is marked complete outside the lock: the windows' handlers wait
+				// for the UI thread, which may itself be waiting for the lock to queue a command.
 				lock (sCommandLock) {
-					mCurrentCommandContainer.CommandCompleted();
+					container = mCurrentCommandContainer;
 					mCurrentCommandContainer = null;
-				}		
+				}
+				container.CommandCompleted();
 			}
 		}
 

@@ -57,20 +57,6 @@ namespace PritaTra.Tests
 			mProgram.WaitForDevice();
 		}
 
-		/// <summary>
-		/// Answers a file dialog with a path, as a user types it and presses Save.
-		/// </summary>
-		private void SaveAs(string path)
-		{
-			Form dialog = mProgram.WaitForForm("DialogForm");
-			mProgram.Ui(() => {
-				foreach (Control control in ProgramFixture.AllControls(dialog))
-					if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
-						control.Text = path;
-			});
-			mProgram.Click(dialog, "Save");
-		}
-
 		[Fact]
 		public void FiltersAreMadeEditedAndDeletedFromTheWindow()
 		{
@@ -175,7 +161,7 @@ namespace PritaTra.Tests
 			LogToFilePanel panel = (LogToFilePanel)mProgram.Ui(() => ProgramFixture.Find(window, "mLogToFilePanel"));
 
 			mProgram.UiBegin(() => ((Button)ProgramFixture.Find(panel, "mStartStopButton")).PerformClick());
-			SaveAs(path);
+			mProgram.AnswerFileDialog(path, "Save");
 			// The dialog asks before it lets a new file be named.
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
 			ProgramFixture.WaitFor(() => panel.IsLogging);
@@ -194,7 +180,7 @@ namespace PritaTra.Tests
 			OutputWindow window = Open("Exported");
 			string path = Path.Combine(mProgram.Folder, "exported.xml");
 			Menu(window, "mExportMenuItem");
-			SaveAs(path);
+			mProgram.AnswerFileDialog(path, "Save");
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
 			Assert.Contains("<name>Exported</name>", File.ReadAllText(path));
 

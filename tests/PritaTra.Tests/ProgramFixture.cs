@@ -157,6 +157,20 @@ namespace PritaTra.Tests
 			WaitFor(() => TextOf(Window("Syslog")).Contains("unknown command: " + marker));
 		}
 
+		/// <summary>
+		/// Answers an open or save file dialog with a path, as a user types it and presses the button.
+		/// </summary>
+		public void AnswerFileDialog(string path, string button)
+		{
+			Form dialog = WaitForForm("DialogForm");
+			Ui(() => {
+				foreach (Control control in AllControls(dialog))
+					if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+						control.Text = path;
+			});
+			Click(dialog, button);
+		}
+
 		public void Sync()
 		{
 			Ui(() => { });
