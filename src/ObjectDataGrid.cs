@@ -46,6 +46,28 @@ namespace PritaTra
 			RecalculateLastColumnWidth();
 		}
 
+		protected override void OnEnter(EventArgs args)
+		{
+			// Mono's grid starts editing its current cell when it is entered, and throws while its
+			// rows are not laid out yet, before the device's reply has filled them; that exception
+			// would end the program. The grid has nothing to edit, so it is passed over.
+			try {
+				base.OnEnter(args);
+			}
+			catch (IndexOutOfRangeException) {
+			}
+		}
+
+		protected override void OnLeave(EventArgs args)
+		{
+			// The same holds when Mono's grid ends that edit on leaving.
+			try {
+				base.OnLeave(args);
+			}
+			catch (IndexOutOfRangeException) {
+			}
+		}
+
 		protected override void OnGotFocus(EventArgs args)
 		{
 			base.OnGotFocus (args);
