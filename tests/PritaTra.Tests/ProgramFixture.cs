@@ -63,7 +63,7 @@ namespace PritaTra.Tests
 						document.Load(Path.Combine(Folder, "PritaTra", "Settings.xml"));
 						return document;
 					}
-					catch (XmlException) when (attempt < 20)
+					catch (XmlException) when (attempt < 200)
 					{
 						Thread.Sleep(50);
 					}
