@@ -268,10 +268,7 @@ namespace PritaTra
 
 				MenuItem item = parent.MenuItems.Add(profile.Name);
 				if (profile.Name != "-")
-				{
-					item.Tag = profile;
 					item.Click += new EventHandler(ProfileMenuItem_Click);
-				}
 			}
 		}
 
@@ -293,7 +290,11 @@ namespace PritaTra
 		/// </summary>
 		private void ProfileMenuItem_Click(object sender, EventArgs args)
 		{
-			ProfileContainer profile = (ProfileContainer)((MenuItem)sender).Tag;
+			// Found by name, which is unique: the item may be a merged copy.
+			ProfileContainer profile = null;
+			foreach (ProfileContainer each in ProfileManager.Instance.ProfileList)
+				if (each.Name == ((MenuItem)sender).Text)
+					profile = each;
 			if (profile.Build != null && profile.Build.Length > 0)
 			{
 				if (!ConfirmFlash())
@@ -373,20 +374,34 @@ namespace PritaTra
 			OutputWindowsManager.Instance.AddWindowContainer(container);
 		}
 
-		private void ToolMenuItem_Click(object sender, EventArgs args)
+		// A maximized child merges the menus as copies, so each item has a handler of its own.
+		private void JavaMemoryUsageMenuItem_Click(object sender, EventArgs args)
 		{
-			Form window = null;
-			if (sender == mJavaMemoryUsageMenuItem)
-				window = new JavaMemoryUsageWindow();
-			else if (sender == mJavaObjectStatsMenuItem)
-				window = new JavaObjectStatsWindow();
-			else if (sender == mJavaObjectListMenuItem)
-				window = new JavaObjectListWindow();
-			else if (sender == mKernelTaskListMenuItem)
-				window = new KernelTaskListWindow();
-			else
-				window = new MemoryViewerWindow();
+			ShowToolWindow(new JavaMemoryUsageWindow());
+		}
 
+		private void JavaObjectStatsMenuItem_Click(object sender, EventArgs args)
+		{
+			ShowToolWindow(new JavaObjectStatsWindow());
+		}
+
+		private void JavaObjectListMenuItem_Click(object sender, EventArgs args)
+		{
+			ShowToolWindow(new JavaObjectListWindow());
+		}
+
+		private void KernelTaskListMenuItem_Click(object sender, EventArgs args)
+		{
+			ShowToolWindow(new KernelTaskListWindow());
+		}
+
+		private void MemoryViewerMenuItem_Click(object sender, EventArgs args)
+		{
+			ShowToolWindow(new MemoryViewerWindow());
+		}
+
+		private void ShowToolWindow(Form window)
+		{
 			window.MdiParent = this;
 			window.Show();
 			window.BringToFront();
@@ -577,31 +592,31 @@ namespace PritaTra
 			// 
 			this.mJavaMemoryUsageMenuItem.Index = 0;
 			this.mJavaMemoryUsageMenuItem.Text = "Java &Memory Usage";
-			this.mJavaMemoryUsageMenuItem.Click += new System.EventHandler(this.ToolMenuItem_Click);
+			this.mJavaMemoryUsageMenuItem.Click += new System.EventHandler(this.JavaMemoryUsageMenuItem_Click);
 			// 
 			// mJavaObjectStatsMenuItem
 			// 
 			this.mJavaObjectStatsMenuItem.Index = 1;
 			this.mJavaObjectStatsMenuItem.Text = "Java Object &Stats";
-			this.mJavaObjectStatsMenuItem.Click += new System.EventHandler(this.ToolMenuItem_Click);
+			this.mJavaObjectStatsMenuItem.Click += new System.EventHandler(this.JavaObjectStatsMenuItem_Click);
 			// 
 			// mJavaObjectListMenuItem
 			// 
 			this.mJavaObjectListMenuItem.Index = 2;
 			this.mJavaObjectListMenuItem.Text = "Java Object &List";
-			this.mJavaObjectListMenuItem.Click += new System.EventHandler(this.ToolMenuItem_Click);
+			this.mJavaObjectListMenuItem.Click += new System.EventHandler(this.JavaObjectListMenuItem_Click);
 			// 
 			// mKernelTaskListMenuItem
 			// 
 			this.mKernelTaskListMenuItem.Index = 3;
 			this.mKernelTaskListMenuItem.Text = "&Kernel Task List";
-			this.mKernelTaskListMenuItem.Click += new System.EventHandler(this.ToolMenuItem_Click);
+			this.mKernelTaskListMenuItem.Click += new System.EventHandler(this.KernelTaskListMenuItem_Click);
 			// 
 			// mMemoryViewerMenuItem
 			// 
 			this.mMemoryViewerMenuItem.Index = 4;
 			this.mMemoryViewerMenuItem.Text = "Memory &Viewer";
-			this.mMemoryViewerMenuItem.Click += new System.EventHandler(this.ToolMenuItem_Click);
+			this.mMemoryViewerMenuItem.Click += new System.EventHandler(this.MemoryViewerMenuItem_Click);
 			// 
 			// mDeviceMenuItem
 			// 
