@@ -49,7 +49,7 @@ namespace PritaTra
 			SettingsManager.Instance.kCmd_SettingsChanged += new EventHandler( HandleSettingsChanged );
 		}
 
-		public OutputWindowContainer Container
+		public new OutputWindowContainer Container
 		{
 			get { return mContainer; }
 		}
