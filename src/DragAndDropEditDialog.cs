@@ -66,6 +66,15 @@ namespace PritaTra
 			}
 			else
 			{
+				// Set on a new container first, so the extension is compared as it would be stored.
+				DragAndDropContainer edited = new DragAndDropContainer();
+				edited.Extension = mExtensionTextBox.Text;
+				DragAndDropContainer taken = DragAndDropManager.Instance.GetMappingForExtension( edited.Extension );
+				if ( taken != null && taken != mContainer )
+				{
+					MessageBox.Show( "A mapping for this extension already exists.", "PritaTra", MessageBoxButtons.OK );
+					return;
+				}
 				mContainer.Extension = mExtensionTextBox.Text;
 				mContainer.Command = mCommandTextBox.Text;
 				mContainer.Enabled = mEnabledCheckBox.Checked;

@@ -121,12 +121,12 @@ namespace PritaTra
 		}
 
 		/// <summary>
-		/// Closing the window deletes its definition, except when the main window is closing.
+		/// Closing the window deletes its definition only when the user closes it.
 		/// </summary>
 		protected override void OnFormClosing( FormClosingEventArgs args )
 		{
 			base.OnFormClosing( args );
-			if ( !args.Cancel && args.CloseReason != CloseReason.MdiFormClosing && !mContainer.IsPipeWindow )
+			if ( !args.Cancel && args.CloseReason == CloseReason.UserClosing && !mContainer.IsPipeWindow )
 			{
 				OutputWindowsManager.Instance.RemoveWindowContainer( mContainer );
 			}
@@ -155,7 +155,23 @@ namespace PritaTra
 
 		private void HandleSettingsChanged( object sender, EventArgs args )
 		{
-			ApplySettings();
+			int setting = ( (SettingsChangedEventArgs)args ).Setting;
+			if ( setting == SettingsManager.kTextColorSetting || setting == SettingsManager.kBackgroundColorSetting
+				|| setting == SettingsManager.kTextFontSetting )
+			{
+				ApplySettings();
+			}
+		}
+
+		/// <summary>
+		/// Logging always begins a new file, so a chosen file that exists is emptied.
+		/// </summary>
+		private void HandleLoggingStateChanged( object sender, EventArgs args )
+		{
+			if ( mLogToFilePanel.IsLogging )
+			{
+				File.WriteAllText( mLogToFilePanel.LoggingFileName, string.Empty );
+			}
 		}
 
 		/// <summary>
@@ -326,6 +342,7 @@ namespace PritaTra
 			this.mLogToFilePanel.Size = new System.Drawing.Size(440, 40);
 			this.mLogToFilePanel.TabIndex = 2;
 			this.mLogToFilePanel.VisibleChanged += new System.EventHandler(this.LogToFilePanel_VisibleChanged);
+			this.mLogToFilePanel.kCmd_LoggingStateChanged += new System.EventHandler(this.HandleLoggingStateChanged);
 			// 
 			// mContextMenu
 			// 

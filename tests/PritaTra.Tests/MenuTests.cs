@@ -136,6 +136,17 @@ namespace PritaTra.Tests
 			Assert.True(SettingsManager.Instance.UseStyledTextInCommandBox);
 		}
 
+		/// <summary>
+		/// OK on a mapping dialog whose extension is taken shows the message and keeps the dialog open.
+		/// </summary>
+		private void AssertRefused(Form dialog)
+		{
+			mProgram.UiBegin(() => ((Button)ProgramFixture.Find(dialog, "mOKButton")).PerformClick());
+			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
+			Assert.True(mProgram.Ui(() => dialog.Visible));
+			mProgram.Ui(() => dialog.Close());
+		}
+
 		[Fact]
 		public void MappingsAreAddedRefusedEditedAndDeleted()
 		{
@@ -162,16 +173,26 @@ namespace PritaTra.Tests
 				edit.Show();
 				return (Form)edit;
 			});
-			mProgram.UiBegin(() => ((Button)ProgramFixture.Find(again, "mOKButton")).PerformClick());
-			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
-			Assert.True(mProgram.Ui(() => again.Visible));
-			mProgram.Ui(() => again.Close());
+			AssertRefused(again);
 
 			Form edited = mProgram.Ui(() => { DragAndDropEditDialog edit = new DragAndDropEditDialog(mapping); edit.Show(); return (Form)edit; });
 			mProgram.Ui(() => ProgramFixture.Find(edited, "mCommandTextBox").Text = "burnhex");
 			mProgram.Click(edited, "OK");
 			mProgram.Sync();
 			Assert.Contains("<command>burnhex</command>", mProgram.SettingsFile.OuterXml);
+
+			// Editing another mapping to the taken extension is refused the same way.
+			DragAndDropContainer other = new DragAndDropContainer("bin", "loadbin");
+			Form taken = mProgram.Ui(() => {
+				DragAndDropManager.Instance.AddMapping(other);
+				DragAndDropEditDialog edit = new DragAndDropEditDialog(other);
+				ProgramFixture.Find(edit, "mExtensionTextBox").Text = ".hex";
+				edit.Show();
+				return (Form)edit;
+			});
+			AssertRefused(taken);
+			Assert.Equal("bin", other.Extension);
+			mProgram.Ui(() => DragAndDropManager.Instance.RemoveMapping(other));
 
 			mProgram.Ui(() => {
 				((TabControl)ProgramFixture.Find(settings, "mTabControl")).SelectedIndex = 1;

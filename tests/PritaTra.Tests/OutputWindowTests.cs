@@ -79,11 +79,6 @@ namespace PritaTra.Tests
 			string text = mProgram.TextOf(window);
 			Assert.Contains("unknown command: an ERROR here", text);
 			Assert.DoesNotContain("all fine", text);
-			mProgram.Ui(() => {
-				RichTextBox box = (RichTextBox)ProgramFixture.Find(window, "mTextBox");
-				box.Select(box.Text.IndexOf("an ERROR"), 1);
-				Assert.Equal(Color.Green.ToArgb(), box.SelectionColor.ToArgb());
-			});
 
 			Menu(window, "mShowNonMatchingMenuItem");
 			Send("shown now");
@@ -104,6 +99,12 @@ namespace PritaTra.Tests
 			mProgram.Click(bad, "Cancel");
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "No");
 			ProgramFixture.WaitFor(() => !mProgram.Ui(() => bad.Visible));
+			// Closing the dialog stored its location; the coloured line keeps its colour.
+			mProgram.Ui(() => {
+				RichTextBox box = (RichTextBox)ProgramFixture.Find(window, "mTextBox");
+				box.Select(box.Text.IndexOf("an ERROR"), 1);
+				Assert.Equal(Color.Green.ToArgb(), box.SelectionColor.ToArgb());
+			});
 
 			// With "Display matching text" off, the filter hides its lines.
 			FirstFilterOf(window, "mEditFilterMenuItem");
@@ -151,7 +152,7 @@ namespace PritaTra.Tests
 		}
 
 		[Fact]
-		public void LogToFileAppendsTheLinesShownWhileLogging()
+		public void LogToFileWritesANewFileOfTheLinesShownWhileLogging()
 		{
 			OutputWindow window = Open("Logged");
 			window.Container.DisplayNonMatchingFilteredText = true;
@@ -160,9 +161,10 @@ namespace PritaTra.Tests
 			ProgramFixture.WaitFor(() => window.Container.FileLoggingPanelVisible);
 			LogToFilePanel panel = (LogToFilePanel)mProgram.Ui(() => ProgramFixture.Find(window, "mLogToFilePanel"));
 
+			File.WriteAllText(path, "old content\n");
 			mProgram.UiBegin(() => ((Button)ProgramFixture.Find(panel, "mStartStopButton")).PerformClick());
 			mProgram.AnswerFileDialog(path, "Save");
-			// The dialog asks before it lets a new file be named.
+			// The dialog asks before it lets an existing file be overwritten.
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
 			ProgramFixture.WaitFor(() => panel.IsLogging);
 			Send("logged line");
@@ -172,6 +174,7 @@ namespace PritaTra.Tests
 			string logged = File.ReadAllText(path);
 			Assert.Contains("unknown command: logged line", logged);
 			Assert.DoesNotContain("after stop", logged);
+			Assert.DoesNotContain("old content", logged);
 		}
 
 		[Fact]
@@ -184,6 +187,9 @@ namespace PritaTra.Tests
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
 			Assert.Contains("<name>Exported</name>", File.ReadAllText(path));
 
+			// Only the user's close deletes the definition, not an application exit.
+			mProgram.Ui(() => ProgramFixture.Call(window, "OnFormClosing", new FormClosingEventArgs(CloseReason.ApplicationExitCall, false)));
+			Assert.NotNull(OutputWindowsManager.Instance.FindContainerWithWindowName("Exported"));
 			mProgram.Ui(() => window.Close());
 			Assert.Null(OutputWindowsManager.Instance.FindContainerWithWindowName("Exported"));
 			Assert.DoesNotContain("<name>Exported</name>", mProgram.SettingsFile.OuterXml);
