@@ -56,6 +56,16 @@ namespace PritaTra {
 
             if(classname != null && classname.Length > 0) {
                 mClassnameTextBox.Text = classname;
+            }
+        }
+
+        /// <summary>
+        /// The fetch for a given name waits until the window is shown, so its reply is parsed
+        /// on the UI thread.
+        /// </summary>
+        protected override void OnShown(EventArgs args) {
+            base.OnShown(args);
+            if(mClassnameTextBox.Text.Length > 0) {
                 ReadSettingsFromDevice();
             }
         }

@@ -40,10 +40,16 @@ namespace PritaTra
 			
 			mDeviceManager = DeviceManager.Instance;
 			
-			// Both builders use mDataGrid, so they must run after InitializeComponent, and the
-			// first fetch needs mDataTable, so it comes last.
+			// Both builders use mDataGrid, so they must run after InitializeComponent.
 			CreateDataView();
 			CreateTableStyle();
+		}
+
+		/// <summary>
+		/// The first fetch waits until the window is shown, so its reply is parsed on the UI thread.
+		/// </summary>
+		protected override void OnShown(EventArgs args) {
+			base.OnShown(args);
 			ReadSettingsFromDevice();
 		}
 

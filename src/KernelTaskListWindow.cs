@@ -51,13 +51,20 @@ namespace PritaTra {
 
         /// <summary>
         /// InitializeComponent must run first, because CreateDataView binds mDataGrid. The window
-        /// asks the device for tasks as soon as it is built.
+        /// asks the device for tasks as soon as it is shown.
         /// </summary>
         public KernelTaskListWindow() {
             InitializeComponent();
             mDeviceManager = DeviceManager.Instance;
             CreateDataView();
             CreateTableStyle();
+        }
+
+        /// <summary>
+        /// The request waits until the window is shown, so its reply is parsed on the UI thread.
+        /// </summary>
+        protected override void OnShown(EventArgs args) {
+            base.OnShown(args);
             ReadSettingsFromDevice();
         }
 

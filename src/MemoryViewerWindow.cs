@@ -94,7 +94,6 @@ namespace PritaTra
 			if (address != null && address.Length > 0)
 			{
 				mAddressTextBox.Text = address;
-				ReadSettingsFromDevice();
 			}
 		}
 		#endregion
@@ -122,6 +121,15 @@ namespace PritaTra
 
 			// Register for the symbol grid double click event
 			mDataGrid.kCmd_CellDoubleClicked += new CellDoubleClickedHandler( HandleSymbolGridDoubleClick );
+		}
+
+		/// <summary>
+		/// A given address is read once the window is shown, so the reply is shown on the UI thread.
+		/// </summary>
+		protected override void OnShown( EventArgs args )
+		{
+			base.OnShown( args );
+			ReadSettingsFromDevice();
 		}
 		#endregion
 

@@ -24,9 +24,9 @@ namespace PritaTra
 			mInfoTextBox.Font = SettingsManager.Instance.TextFont;
 		}
 
-		protected override void OnLoad( EventArgs args )
+		protected override void OnShown( EventArgs args )
 		{
-			base.OnLoad( args );
+			base.OnShown( args );
 			ReadSettingsFromDevice();
 		}
 
