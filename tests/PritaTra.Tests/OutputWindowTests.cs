@@ -95,6 +95,8 @@ namespace PritaTra.Tests
 			});
 			mProgram.Click(bad, "OK");
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
+			// The refused OK has ended once the dialog's result is cleared; the dialog stays open.
+			ProgramFixture.WaitFor(() => mProgram.Ui(() => bad.DialogResult == DialogResult.None));
 			Assert.True(mProgram.Ui(() => bad.Visible));
 			mProgram.Click(bad, "Cancel");
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "No");

@@ -54,13 +54,17 @@ namespace PritaTra.Tests
 		{
 			get
 			{
-				// The program may be writing the file at this moment; then it is read again.
+				// The program may be writing the file at this moment; then it is read again. The
+				// file is shared for writing, as Mono refuses the program's write to a file that
+				// this same process holds open otherwise.
 				for (int attempt = 0; ; attempt++)
 				{
 					try
 					{
 						XmlDocument document = new XmlDocument();
-						document.Load(Path.Combine(Folder, "PritaTra", "Settings.xml"));
+						using (FileStream file = new FileStream(Path.Combine(Folder, "PritaTra", "Settings.xml"),
+							FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+							document.Load(file);
 						return document;
 					}
 					catch (XmlException) when (attempt < 200)
@@ -204,6 +208,8 @@ namespace PritaTra.Tests
 						return (Button)control;
 				throw new InvalidOperationException("no button " + buttonText);
 			});
+			// A disabled button ignores the click; a window enables its buttons when a reply has come.
+			WaitFor(() => Ui(() => button.CanSelect));
 			UiBegin(() => button.PerformClick());
 		}
 
