@@ -53,6 +53,11 @@ namespace PritaTra
 
 		private void HandleCommandCompleted(CommandContainer container)
 		{
+			if(this.InvokeRequired == true){
+				this.Invoke(new CommandCompletedHandler(this.HandleCommandCompleted), 
+					new object[]{container});
+				return;
+			}
 			ParseCommandResponse(container);
 			mUpdateButton.Enabled = true;
 		}

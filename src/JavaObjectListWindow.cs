@@ -166,6 +166,10 @@ namespace PritaTra {
         }
 
         private void HandleCommandCompleted(CommandContainer container) {
+            if (InvokeRequired) {
+                Invoke(new CommandCompletedHandler(HandleCommandCompleted), new Object[] {container});
+                return;
+            }
             ParseCommandResponse(container);
             mRefreshButton.Enabled = true;
             mClassnameTextBox.Enabled = true;

@@ -152,6 +152,10 @@ namespace PritaTra
 
 		#region Commands
 		private void HandleCommandCompleted(CommandContainer container) {
+			if( this.InvokeRequired ) {
+				this.Invoke(new CommandCompletedHandler(HandleCommandCompleted), new Object[] { container });
+				return;
+			}
 			ParseCommandResponse(container);
 			mRefreshButton.Enabled = true;
 			mCountValue.Text = "" + mDataTable.Rows.Count;

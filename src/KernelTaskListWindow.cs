@@ -233,6 +233,10 @@ namespace PritaTra {
         /// is enabled again here after ReadSettingsFromDevice disabled it.
         /// </summary>
         private void HandleCommandCompleted(CommandContainer container) {
+            if (InvokeRequired) {
+                Invoke(new CommandCompletedHandler(HandleCommandCompleted), new Object[] {container});
+                return;
+            }
             ParseCommandResponse(container);
             mRefreshButton.Enabled = true;
             mCountValue.Text = "" + mDataTable.Rows.Count;

@@ -88,6 +88,7 @@ namespace PritaTra
                         Path.GetFileName(mLoggingFileName));
                     // Only size changes raise Changed, which is all the size label needs.
                     mFileWatcher.NotifyFilter = NotifyFilters.Size;
+                    mFileWatcher.SynchronizingObject = this;
                     mFileWatcher.Changed += new FileSystemEventHandler(HandleLogFileChanged);
                     mFileWatcher.EnableRaisingEvents = true;
                 }
@@ -115,7 +116,7 @@ namespace PritaTra
 
         /// <summary>
         /// FileSystemWatcher raises this on a worker thread unless a SynchronizingObject is set,
-        /// and it is not set here.
+        /// so the panel is set as one and the label changes on the UI thread.
         /// </summary>
         private void HandleLogFileChanged(System.Object sender, FileSystemEventArgs args)
         {

@@ -391,6 +391,12 @@ namespace PritaTra
 
 		private void HandleCommandCompleted( CommandContainer container )
 		{
+			if( InvokeRequired )
+			{
+				Invoke( new CommandCompletedHandler( HandleCommandCompleted ), new object[] { container } );
+				return;
+			}
+
 			// First parse and append the response text...
 			ParseCommandResponse( container );
 

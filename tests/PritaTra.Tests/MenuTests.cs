@@ -104,8 +104,8 @@ namespace PritaTra.Tests
 		[Fact]
 		public void SettingsApplyStoresAndRestylesAndCancelKeeps()
 		{
-			Font font = new Font(FontFamily.GenericSerif, 13);
 			mProgram.Ui(() => {
+				Font font = new Font(FontFamily.GenericSerif, 13);
 				SettingsWindow settings = new SettingsWindow();
 				settings.Show();
 				typeof(SettingsWindow).GetField("mTextFont", System.Reflection.BindingFlags.Instance |
@@ -207,9 +207,11 @@ namespace PritaTra.Tests
 		[Fact]
 		public void DroppedFilesRunTheirMapping()
 		{
-			DragAndDropManager.Instance.AddMapping(new DragAndDropContainer("log", "loadlog"));
-			DragAndDropManager.Instance.AddMapping(new DragAndDropContainer("png", "upload"));
-			SettingsManager.Instance.ConfirmUploadImage = true;
+			mProgram.Ui(() => {
+				DragAndDropManager.Instance.AddMapping(new DragAndDropContainer("log", "loadlog"));
+				DragAndDropManager.Instance.AddMapping(new DragAndDropContainer("png", "upload"));
+				SettingsManager.Instance.ConfirmUploadImage = true;
+			});
 			string log = Path.Combine(mProgram.Folder, "dropped.log");
 
 			mProgram.Ui(() => ProgramFixture.Call(MainWindow.Instance, "RunDroppedFile", log));
@@ -228,15 +230,19 @@ namespace PritaTra.Tests
 		public void FlashSendsTheCopiedBuildUnlessRefused()
 		{
 			File.WriteAllText(Path.Combine(mProgram.Folder, "danger.sq"), "0123456789");
-			SettingsManager.Instance.WorkingDirectory = mProgram.Folder;
-			SettingsManager.Instance.ConfirmFlash = false;
+			mProgram.Ui(() => {
+				SettingsManager.Instance.WorkingDirectory = mProgram.Folder;
+				SettingsManager.Instance.ConfirmFlash = false;
+			});
 
 			mProgram.Ui(() => Item("mFlashMenuItem").PerformClick());
 			mProgram.WaitForDevice();
 			Assert.Contains("flash: C:\\WINDOWS\\Temp\\danger.sq: 10 bytes", mProgram.TextOf(mProgram.Window("Syslog")));
 
-			SettingsManager.Instance.ConfirmFlash = true;
-			mProgram.Ui(() => MainWindow.Instance.Controls["mCommandInputField"].Text = "");
+			mProgram.Ui(() => {
+				SettingsManager.Instance.ConfirmFlash = true;
+				MainWindow.Instance.Controls["mCommandInputField"].Text = "";
+			});
 			DeviceManager.Instance.ExecuteCommand("cls");
 			mProgram.UiBegin(() => Item("mFlashMenuItem").PerformClick());
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "No");

@@ -129,8 +129,8 @@ namespace PritaTra.Tests
 		public void QuickFindSelectsTheFirstMatchAndEscapeHidesIt()
 		{
 			OutputWindow window = Open("Find");
-			window.Container.DisplayNonMatchingFilteredText = true;
 			mProgram.Ui(() => {
+				window.Container.DisplayNonMatchingFilteredText = true;
 				window.AppendLine(new BufferLineContainer("alpha", 0));
 				window.AppendLine(new BufferLineContainer("beta one", 0));
 				window.AppendLine(new BufferLineContainer("beta two", 0));
@@ -157,7 +157,7 @@ namespace PritaTra.Tests
 		public void LogToFileWritesANewFileOfTheLinesShownWhileLogging()
 		{
 			OutputWindow window = Open("Logged");
-			window.Container.DisplayNonMatchingFilteredText = true;
+			mProgram.Ui(() => window.Container.DisplayNonMatchingFilteredText = true);
 			string path = Path.Combine(mProgram.Folder, "logged.txt");
 			Menu(window, "mLogToFileMenuItem");
 			ProgramFixture.WaitFor(() => window.Container.FileLoggingPanelVisible);

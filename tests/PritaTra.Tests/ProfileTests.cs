@@ -39,7 +39,7 @@ namespace PritaTra.Tests
 		{
 			string build = Path.Combine(mProgram.Folder, "build.sq");
 			File.WriteAllText(build, "12345");
-			SettingsManager.Instance.ConfirmFlash = false;
+			mProgram.Ui(() => SettingsManager.Instance.ConfirmFlash = false);
 
 			mProgram.Ui(() => ((MenuItem)typeof(MainWindow).GetField("mManageProfilesMenuItem", BindingFlags.Instance |
 				BindingFlags.NonPublic).GetValue(MainWindow.Instance)).PerformClick());
@@ -72,7 +72,7 @@ namespace PritaTra.Tests
 			// A second profile of the same name is refused.
 			ProfileContainer twin = new ProfileContainer(false);
 			twin.Name = "Nightly";
-			Assert.False(ProfileManager.Instance.AddProfile(twin));
+			Assert.False(mProgram.Ui(() => ProfileManager.Instance.AddProfile(twin)));
 
 			MenuItem item = mProgram.Ui(() => {
 				MenuItem group = ProfilesMenu.MenuItems[2];

@@ -31,6 +31,8 @@ namespace PritaTra.Tests
 				Application.Run(window);
 			});
 			mUiThread.SetApartmentState(ApartmentState.STA);
+			// A failing test that leaves a dialog open must not keep the test host alive.
+			mUiThread.IsBackground = true;
 			mUiThread.Start();
 			created.WaitOne();
 			WaitFor(() => MainWindow.Instance.IsHandleCreated && DeviceManager.Instance.Online);

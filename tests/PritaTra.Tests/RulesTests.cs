@@ -79,28 +79,31 @@ namespace PritaTra.Tests
 		[Fact]
 		public void FilterSurvivesTheXmlRoundTrip()
 		{
-			FilterContainer filter = new FilterContainer();
-			filter.Name = "radio";
-			filter.MatchAgainstChannel = true;
-			filter.Channels[12] = true;
-			filter.UseCustomColors = true;
-			filter.TextColor = Color.FromArgb(10, 20, 30);
-			filter.TextFont = new Font(FontFamily.GenericSansSerif, 11);
-			XmlDocument document = new XmlDocument();
-			XmlElement element = document.CreateElement("filter");
-			filter.SaveToXml(element);
+			// Fonts are made on the UI thread, as the program makes them.
+			mProgram.Ui(() => {
+				FilterContainer filter = new FilterContainer();
+				filter.Name = "radio";
+				filter.MatchAgainstChannel = true;
+				filter.Channels[12] = true;
+				filter.UseCustomColors = true;
+				filter.TextColor = Color.FromArgb(10, 20, 30);
+				filter.TextFont = new Font(FontFamily.GenericSansSerif, 11);
+				XmlDocument document = new XmlDocument();
+				XmlElement element = document.CreateElement("filter");
+				filter.SaveToXml(element);
 
-			FilterContainer restored = new FilterContainer();
-			restored.RestoreFromXml(element);
+				FilterContainer restored = new FilterContainer();
+				restored.RestoreFromXml(element);
 
-			Assert.Equal("radio", restored.Name);
-			Assert.True(restored.IsChannelChecked(12));
-			Assert.False(restored.IsChannelChecked(11));
-			Assert.True(restored.UseCustomColors);
-			Assert.Equal(filter.TextColor.ToArgb(), restored.TextColor.ToArgb());
-			Assert.Equal(11, restored.TextFont.SizeInPoints);
-			Assert.Equal(Color.Empty, Utilities.XmlReadColor(element, "missing"));
-			Assert.Null(Utilities.XmlReadFont(element, "missing"));
+				Assert.Equal("radio", restored.Name);
+				Assert.True(restored.IsChannelChecked(12));
+				Assert.False(restored.IsChannelChecked(11));
+				Assert.True(restored.UseCustomColors);
+				Assert.Equal(filter.TextColor.ToArgb(), restored.TextColor.ToArgb());
+				Assert.Equal(11, restored.TextFont.SizeInPoints);
+				Assert.Equal(Color.Empty, Utilities.XmlReadColor(element, "missing"));
+				Assert.Null(Utilities.XmlReadFont(element, "missing"));
+			});
 		}
 	}
 }
