@@ -102,9 +102,11 @@ namespace PritaTra
 			if(gtPos > 0)
 			{
 				string strCommand = mCommand.Substring(0,gtPos);
-				// Skips the '>' and one following character (assumed a space), e.g. "ls > out"
-				// gives "out"; nothing after that gives a null name.
-				string strFilename = mCommand.Length > gtPos + 2 ? mCommand.Substring(gtPos + 2) : null;
+				// Skips the '>' and the spaces after it, so "ls > out" and "ls >out" both give
+				// "out"; nothing after that gives a null name.
+				string strFilename = mCommand.Substring(gtPos + 1).TrimStart(' ');
+				if (strFilename.Length == 0)
+					strFilename = null;
 
 				// The pipe suffix is stripped, so a second ParseCommand on the same text won't
 				// open another window.

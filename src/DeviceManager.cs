@@ -335,17 +335,29 @@ namespace PritaTra
 
 		private void ReadAndLoadFile(string path, int channel)
 		{
-			StreamReader reader = new StreamReader(path);
-			string line = "";
+			StreamReader reader = null;
 
-			// The last pass reads null, and null + "\n" is just "\n". That empty line flushes any
-			// partial text left in the channel buffer.
-			while (line != null) {
-				line = reader.ReadLine();
-				this.ChatterReceived(channel, line + "\n");
+			try {
+				reader = new StreamReader(path);
+				string line = "";
+
+				// The last pass reads null, and null + "\n" is just "\n". That empty line flushes
+				// any partial text left in the channel buffer.
+				while (line != null) {
+					line = reader.ReadLine();
+					this.ChatterReceived(channel, line + "\n");
+				}
 			}
-
-			reader.Close();
+			catch (Exception e) {
+				// A file that can't be opened or read is told on its channel, and the command
+				// still completes.
+				this.ChatterReceived(channel, e.Message + "\n");
+			}
+			finally {
+				if (reader != null) {
+					reader.Close();
+				}
+			}
 		}
 
 		private void ReadAndLoadString(string text, int channel)

@@ -22,7 +22,7 @@ namespace PritaTra
 		public DragAndDropContainer(string extension, string command) : this()
 		{
 			mEnabled = true;
-			mExtension = extension;
+			Extension = extension;
 			mCommand = command;
 		}
 

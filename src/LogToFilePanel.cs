@@ -50,10 +50,10 @@ namespace PritaTra
         protected override void OnPaint(PaintEventArgs args)
         {
             Graphics g = args.Graphics;
-            Pen darkPen = new Pen(SystemBrushes.ControlDark);
-            g.DrawLine(new Pen(SystemBrushes.ControlLightLight)
+            Pen darkPen = SystemPens.ControlDark;
+            g.DrawLine(SystemPens.ControlLightLight
                 , 0, Height - 2, Width, Height - 2);
-            g.DrawLine(new Pen(SystemBrushes.ControlDark)
+            g.DrawLine(darkPen
                 , 0, Height - 3, Width, Height - 3);
         }
 
@@ -104,6 +104,7 @@ namespace PritaTra
                 // calls reach this panel after logging stops.
                 mFileWatcher.EnableRaisingEvents = false;
                 mFileWatcher.Changed -= new FileSystemEventHandler(HandleLogFileChanged);
+                mFileWatcher.Dispose();
                 mFileWatcher = null;
             }
 
@@ -148,6 +149,11 @@ namespace PritaTra
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            // A panel closed while logging releases its watcher too.
+            if (disposing && mFileWatcher != null)
+            {
+                mFileWatcher.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -268,11 +268,12 @@ namespace PritaTra
 		#region LoadMapFile
 		private void LoadMapFile( string path )
 		{
+			StreamReader reader = null;
 			try
 			{
 				// Opening and reading the first line come before clearing, so a path that cannot
 				// be opened leaves the previous symbols in place.
-				StreamReader reader = new StreamReader( path );
+				reader = new StreamReader( path );
 
 				// Read the first line
 				string line = reader.ReadLine();
@@ -301,8 +302,20 @@ namespace PritaTra
 					// symbol name.
 					string symbol = tokenizer.GetRemainingText();
 
+					// A line whose first token is no hex number, such as a header, is passed over.
+					int value;
+					try
+					{
+						value = Convert.ToInt32( address, 16 );
+					}
+					catch( Exception )
+					{
+						line = reader.ReadLine();
+						continue;
+					}
+
 					// Create a symbol mapping data item
-					mSymbolMappings.Add( new SymbolMapping( Convert.ToInt32( address, 16 ), symbol ) );
+					mSymbolMappings.Add( new SymbolMapping( value, symbol ) );
 
 					// Add the data row for the data grid
 					DataRow row = mDataTable.NewRow();
@@ -316,13 +329,18 @@ namespace PritaTra
 
 				// Now re-bind the grid
 				mDataGrid.DataSource = mDataView;
-
-				reader.Close();
 			}
 			catch( Exception ex )
 			{
 				Console.WriteLine( "MemoryViewerWindow.LoadMapFile caugh exception: " + ex.ToString() );
 				Console.WriteLine( "Path: " + path );
+			}
+			finally
+			{
+				if( reader != null )
+				{
+					reader.Close();
+				}
 			}
 		}
 		#endregion

@@ -92,9 +92,9 @@ namespace PritaTra
 
 		private void ObjectDataGrid_MouseDown(object sender, System.Windows.Forms.MouseEventArgs args)
 		{
-			if (args.Clicks == 2) {
-				// Assumes the first table style is the one on screen. The hit type check below
-				// applies only after this lookup.
+			// Takes the first table style as the one on screen; a grid with none has no column
+			// style to hand on, so its double-click does nothing.
+			if (args.Clicks == 2 && base.TableStyles.Count > 0) {
 				DataGridTableStyle tableStyle = base.TableStyles[0];
 				DataGrid.HitTestInfo hitTestInfo = base.HitTest(args.X, args.Y);
 

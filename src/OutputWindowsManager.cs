@@ -159,6 +159,7 @@ namespace PritaTra
             {
                 Console.WriteLine("OutputWindowsManager.ExportWindow() caught XML exception!");
                 Console.WriteLine(e.ToString());
+                MessageBox.Show("The output window '" + window.WindowName + "' could not be exported.\n" + e.Message, "Export failed.", MessageBoxButtons.OK);
             }
         }
 
@@ -290,8 +291,9 @@ namespace PritaTra
 				owc.WindowName = "Syslog";
 				owc.Filters = filters;
 				owc.DisplayNonMatchingFilteredText = false;
-                // IDs come from the clock tick count; three calls in quick succession may produce
-                // equal values, which FindContainerWithID can't tell apart.
+                // The first ID comes from the clock tick count; the other two follow it, since
+                // clock reads in quick succession may be equal and FindContainerWithID must tell
+                // the windows apart.
                 owc.ContainerID = DateTime.Now.Ticks;
 				AddWindowContainer(owc);
 
@@ -316,7 +318,7 @@ namespace PritaTra
                 owc2.WindowName = "Netlog";
                 owc2.Filters = filters;
                 owc2.DisplayNonMatchingFilteredText = false;
-                owc2.ContainerID = DateTime.Now.Ticks;
+                owc2.ContainerID = owc.ContainerID + 1;
                 AddWindowContainer(owc2);
 
                 // create default radio filters
@@ -340,7 +342,7 @@ namespace PritaTra
                 owc3.WindowName = "Radio Log";
                 owc3.Filters = filters;
                 owc3.DisplayNonMatchingFilteredText = false;
-                owc3.ContainerID = DateTime.Now.Ticks;
+                owc3.ContainerID = owc.ContainerID + 2;
                 AddWindowContainer(owc3);
 			}
 		}

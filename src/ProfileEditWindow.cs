@@ -170,6 +170,7 @@ namespace PritaTra
 				mCommandsListBox.Items.Add( commandDialog.Command );
 				mCustomCommandsModified = true;
 			}
+			commandDialog.Dispose();
 		}
 
 		private void RemoveCommandButton_Click(object sender, System.EventArgs args)

@@ -96,10 +96,10 @@ namespace PritaTra
       Graphics gfx = args.Graphics;
       
       // Draw the 2-pixel wide border at the bottom of the control
-      gfx.DrawLine(new Pen(SystemBrushes.ControlLightLight), 0, Height - 2, Width, Height - 2);
+      gfx.DrawLine(SystemPens.ControlLightLight, 0, Height - 2, Width, Height - 2);
       // Both lines sit inside the bottom three pixels, so child controls placed lower than Height
       // - 3 would cover the border.
-      gfx.DrawLine(new Pen(SystemBrushes.ControlDark), 0, Height - 3, Width, Height - 3);
+      gfx.DrawLine(SystemPens.ControlDark, 0, Height - 3, Width, Height - 3);
     }
     
     #region Event Handlers

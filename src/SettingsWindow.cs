@@ -212,6 +212,7 @@ namespace PritaTra {
     private void DragAndDropNewButton_Click(object sender, System.EventArgs e) {
       DragAndDropEditDialog dialog= new DragAndDropEditDialog();
       dialog.ShowDialog();
+      dialog.Dispose();
     }
 
     private void DragAndDropEditButton_Click(object sender, System.EventArgs e) {
@@ -227,6 +228,7 @@ namespace PritaTra {
       }
 
       dialog.ShowDialog();
+      dialog.Dispose();
     }
 
     private void DragAndDropDeleteButton_Click(object sender, System.EventArgs e) {

@@ -91,8 +91,10 @@ namespace PritaTra
 
 			if (newString.Length > 0)
 				return newString.ToString();
-			// Returns null at end of line, and also when a token holds nothing but ignored
-			// characters.
+			// A token of nothing but ignored characters is passed over; null means the end of the
+			// line.
+			if (mIndex < mLine.Length)
+				return GetNextToken();
 			return null;
 		}
 		

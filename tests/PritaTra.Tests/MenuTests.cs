@@ -60,6 +60,11 @@ namespace PritaTra.Tests
 			Assert.Contains("twelve", mProgram.TextOf(mProgram.Window("Channel 12")));
 			Assert.DoesNotContain("twelve", mProgram.TextOf(mProgram.Window("Syslog")));
 
+			// A file that can't be read is told on its channel, and later commands still run.
+			DeviceManager.Instance.LoadFile(Path.Combine(mProgram.Folder, "missing.log"), 3, null);
+			mProgram.WaitForDevice();
+			Assert.Contains("missing.log", mProgram.TextOf(mProgram.Window("Syslog")));
+
 			// Paste Into Channel takes the clipboard's text and asks for the channel.
 			mProgram.Ui(() => Clipboard.SetDataObject("pasted line"));
 			mProgram.UiBegin(() => Item("mPasteIntoChannelMenuItem").PerformClick());

@@ -170,6 +170,9 @@ namespace PritaTra.Tests
 			mProgram.Click(mProgram.WaitForForm("MessageBoxForm"), "OK");
 			ProgramFixture.WaitFor(() => panel.IsLogging);
 			Send("logged line");
+			// The size label follows the file as it grows.
+			Send(new string('x', 1100));
+			ProgramFixture.WaitFor(() => mProgram.Ui(() => ProgramFixture.Find(panel, "mLogSizeLabel").Text) == "1 kb");
 			mProgram.Ui(() => ((Button)ProgramFixture.Find(panel, "mStartStopButton")).PerformClick());
 			Send("after stop");
 

@@ -24,6 +24,8 @@ namespace PritaTra.Tests
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
 			Environment.SetEnvironmentVariable("EDLL_SCRIPT", Path.Combine(RepositoryFolder, "stubs", "edll", "device.txt"));
 
+			// A control touched off the UI thread throws, as it does on Windows.
+			Control.CheckForIllegalCrossThreadCalls = true;
 			ManualResetEvent created = new ManualResetEvent(false);
 			mUiThread = new Thread(() => {
 				MainWindow window = MainWindow.Instance;

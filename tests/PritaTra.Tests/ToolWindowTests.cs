@@ -157,7 +157,8 @@ namespace PritaTra.Tests
 				"> db 1007 100\nbytes at 1007\n> dw 00001000 200\n00001010: 1 2 3 4\n" +
 				"> dw 00001010 200\nwords at 00001010\n> dw 00001100 200\nwords at helper\n");
 			string map = Path.Combine(mProgram.Folder, "program.map");
-			File.WriteAllText(map, "00001000 T main\n00001100 T helper\n00002000 D table\n");
+			// A header line is passed over.
+			File.WriteAllText(map, "Address Type Symbol\n00001000 T main\n00001100 T helper\n00002000 D table\n");
 			string shipped = Environment.GetEnvironmentVariable("EDLL_SCRIPT");
 			Environment.SetEnvironmentVariable("EDLL_SCRIPT", script);
 			try
