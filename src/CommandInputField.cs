@@ -164,7 +164,7 @@ namespace PritaTra
     {
       // Only this exact key combination is intercepted. All other keys fall through to the base
       // class unchanged.
-      if(keyData == (Keys.Back | Keys.Control | Keys.LButton))
+      if(keyData == (Keys.Control | Keys.Tab))
       {
         // Let the base class process the key
         base.ProcessCmdKey(ref msg, keyData);
