@@ -6,7 +6,7 @@ namespace PritaTra
 
   /// <summary>
   /// Provides a simple input field for entering command strings to be executed by
-  /// a running CAD system. It also supports command history by associating an instance
+  /// the device. It also supports command history by associating an instance
   /// of the CommandHistoryManager class to it.
   /// </summary>
   public class CommandInputField : TextBox
