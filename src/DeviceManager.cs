@@ -288,7 +288,6 @@ namespace PritaTra
 			}
 				
 			try {
-				Thread thisThread = Thread.CurrentThread;
 				// The channel indexes a 16-entry array. A channel outside 0 to 15 throws, and the
 				// catch below drops that output.
 				StringBuilder builder = mChannelStringBuilders[channel];
