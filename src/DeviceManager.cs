@@ -145,7 +145,7 @@ namespace PritaTra
 			string nextcommand;
 
 			// Looking for '++' seperator (i.e. "help trace list++trace stop")
-			int temp = 0;
+			int lastStart = 0;
 			commandARR = command.ToCharArray();
 			
 			// Splitting only happens when the text starts with "++". A "++" later in the text is
@@ -161,11 +161,11 @@ namespace PritaTra
 
 				for(int i = 0; i < indexARR.Length; i++) {
 					if ( i == indexARR.Length - 1) {
-						nextcommand = command.Substring(temp, command.Length - temp);
+						nextcommand = command.Substring(lastStart, command.Length - lastStart);
 					}
 					else {
 						nextcommand = command.Substring((int)indexARR[i], (int)indexARR[i + 1] - (int)indexARR[i]);
-						temp = (int)indexARR[i + 1];
+						lastStart = (int)indexARR[i + 1];
 					}
 					commandQUEUE.Enqueue(nextcommand);
 				
