@@ -50,10 +50,9 @@ namespace PritaTra
         protected override void OnPaint(PaintEventArgs args)
         {
             Graphics g = args.Graphics;
-            Pen darkPen = SystemPens.ControlDark;
             g.DrawLine(SystemPens.ControlLightLight
                 , 0, Height - 2, Width, Height - 2);
-            g.DrawLine(darkPen
+            g.DrawLine(SystemPens.ControlDark
                 , 0, Height - 3, Width, Height - 3);
         }
 
