@@ -125,7 +125,7 @@ namespace PritaTra
                 FileInfo info = new FileInfo(mLoggingFileName);
                 // Integer division truncates, so a 2047-byte file shows "1 kb" and anything under
                 // 1024 bytes shows "0 kb".
-                mLogSizeLabel.Text = (info.Length / (long)1024) + " kb";
+                mLogSizeLabel.Text = (info.Length / 1024) + " kb";
             }
             catch (Exception)
             {
