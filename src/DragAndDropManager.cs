@@ -124,9 +124,9 @@ namespace PritaTra
 			node.RemoveAll();
 			foreach (DragAndDropContainer dadContainer in mContainers) 
 			{
-				XmlElement al = doc.CreateElement(SettingsManager.kMappingTag);
-				dadContainer.SaveToXml(al);
-				node.AppendChild(al);
+				XmlElement element = doc.CreateElement(SettingsManager.kMappingTag);
+				dadContainer.SaveToXml(element);
+				node.AppendChild(element);
 			}
 			SettingsManager.Instance.FlushSettingsFile();
 			if (kCmd_DragAndDropListChanged != null)
