@@ -268,82 +268,82 @@ namespace PritaTra
 			if (mOutputWindowContainers.Count == 0)
 			{
                 // create a default syslog window
-				FilterContainer f = new FilterContainer();
-				f.Enabled = true;
-				f.Name = "Syslog Traffic";
-				f.MatchAgainstPattern = false;
-				f.Pattern = String.Empty;
-				f.MatchAgainstChannel = true;
-				bool[] channels = f.Channels;
+				FilterContainer syslogFilter = new FilterContainer();
+				syslogFilter.Enabled = true;
+				syslogFilter.Name = "Syslog Traffic";
+				syslogFilter.MatchAgainstPattern = false;
+				syslogFilter.Pattern = String.Empty;
+				syslogFilter.MatchAgainstChannel = true;
+				bool[] channels = syslogFilter.Channels;
 				// The Syslog window takes channels 0-3, Netlog channel 4 and Radio Log channel 8.
 				channels[0] = true;
 				channels[1] = true;
 				channels[2] = true;
 				channels[3] = true;
-				f.DisplayText = true;
-				f.TextColor = SettingsManager.Instance.TextColor;
-				f.TextFont = SettingsManager.Instance.TextFont;
-				f.TextBackgroundColor = SettingsManager.Instance.BackgroundColor;
+				syslogFilter.DisplayText = true;
+				syslogFilter.TextColor = SettingsManager.Instance.TextColor;
+				syslogFilter.TextFont = SettingsManager.Instance.TextFont;
+				syslogFilter.TextBackgroundColor = SettingsManager.Instance.BackgroundColor;
 				ArrayList filters = new ArrayList();
-				filters.Add(f);
+				filters.Add(syslogFilter);
 
-				OutputWindowContainer owc = new OutputWindowContainer();
-				owc.WindowName = "Syslog";
-				owc.Filters = filters;
-				owc.DisplayNonMatchingFilteredText = false;
+				OutputWindowContainer syslogContainer = new OutputWindowContainer();
+				syslogContainer.WindowName = "Syslog";
+				syslogContainer.Filters = filters;
+				syslogContainer.DisplayNonMatchingFilteredText = false;
                 // The first ID comes from the clock tick count; the other two follow it, since
                 // clock reads in quick succession may be equal and FindContainerWithID must tell
                 // the windows apart.
-                owc.ContainerID = DateTime.Now.Ticks;
-				AddWindowContainer(owc);
+                syslogContainer.ContainerID = DateTime.Now.Ticks;
+				AddWindowContainer(syslogContainer);
 
                 // create default netlog filters
-                FilterContainer f2 = new FilterContainer();
-                f2.Enabled = true;
-                f2.Name = "Netlog Traffic";
-                f2.MatchAgainstPattern = false;
-                f2.Pattern = String.Empty;
-                f2.MatchAgainstChannel = true;
-                channels = f2.Channels;
+                FilterContainer netlogFilter = new FilterContainer();
+                netlogFilter.Enabled = true;
+                netlogFilter.Name = "Netlog Traffic";
+                netlogFilter.MatchAgainstPattern = false;
+                netlogFilter.Pattern = String.Empty;
+                netlogFilter.MatchAgainstChannel = true;
+                channels = netlogFilter.Channels;
                 channels[4] = true;
-                f2.DisplayText = true;
-                f2.TextColor = SettingsManager.Instance.TextColor;
-                f2.TextFont = SettingsManager.Instance.TextFont;
-                f2.TextBackgroundColor = SettingsManager.Instance.BackgroundColor;
+                netlogFilter.DisplayText = true;
+                netlogFilter.TextColor = SettingsManager.Instance.TextColor;
+                netlogFilter.TextFont = SettingsManager.Instance.TextFont;
+                netlogFilter.TextBackgroundColor = SettingsManager.Instance.BackgroundColor;
                 filters = new ArrayList();
-                filters.Add(f2);
+                filters.Add(netlogFilter);
 
                 // add a netlog window
-                OutputWindowContainer owc2 = new OutputWindowContainer();
-                owc2.WindowName = "Netlog";
-                owc2.Filters = filters;
-                owc2.DisplayNonMatchingFilteredText = false;
-                owc2.ContainerID = owc.ContainerID + 1;
-                AddWindowContainer(owc2);
+                OutputWindowContainer netlogContainer = new OutputWindowContainer();
+                netlogContainer.WindowName = "Netlog";
+                netlogContainer.Filters = filters;
+                netlogContainer.DisplayNonMatchingFilteredText = false;
+                netlogContainer.ContainerID = syslogContainer.ContainerID + 1;
+                AddWindowContainer(netlogContainer);
 
                 // create default radio filters
-                FilterContainer f3 = new FilterContainer();
-                f3.Enabled = true;
-                f3.Name = "Radio Traffic";
-                f3.MatchAgainstPattern = false;
-                f3.Pattern = String.Empty;
-                f3.MatchAgainstChannel = true;
-                channels = f3.Channels;
+                FilterContainer radioFilter = new FilterContainer();
+                radioFilter.Enabled = true;
+                radioFilter.Name = "Radio Traffic";
+                radioFilter.MatchAgainstPattern = false;
+                radioFilter.Pattern = String.Empty;
+                radioFilter.MatchAgainstChannel = true;
+                channels = radioFilter.Channels;
                 channels[8] = true;
-                f3.DisplayText = true;
-                f3.TextColor = SettingsManager.Instance.TextColor;
-                f3.TextFont = SettingsManager.Instance.TextFont;
-                f3.TextBackgroundColor = SettingsManager.Instance.BackgroundColor;
+                radioFilter.DisplayText = true;
+                radioFilter.TextColor = SettingsManager.Instance.TextColor;
+                radioFilter.TextFont = SettingsManager.Instance.TextFont;
+                radioFilter.TextBackgroundColor = SettingsManager.Instance.BackgroundColor;
                 filters = new ArrayList();
-                filters.Add(f3);
+                filters.Add(radioFilter);
 
                 // add a radio window
-                OutputWindowContainer owc3 = new OutputWindowContainer();
-                owc3.WindowName = "Radio Log";
-                owc3.Filters = filters;
-                owc3.DisplayNonMatchingFilteredText = false;
-                owc3.ContainerID = owc.ContainerID + 2;
-                AddWindowContainer(owc3);
+                OutputWindowContainer radioContainer = new OutputWindowContainer();
+                radioContainer.WindowName = "Radio Log";
+                radioContainer.Filters = filters;
+                radioContainer.DisplayNonMatchingFilteredText = false;
+                radioContainer.ContainerID = syslogContainer.ContainerID + 2;
+                AddWindowContainer(radioContainer);
 			}
 		}
 
