@@ -26,7 +26,7 @@ namespace PritaTra {
     private System.Windows.Forms.CheckBox mConfirmUploadImageCheckBox;
     private System.Windows.Forms.ColorDialog mColorDialog;
     private System.Windows.Forms.FontDialog mFontDialog;
-    private System.Windows.Forms.CheckBox mSytledTextCheckBox;
+    private System.Windows.Forms.CheckBox mStyledTextCheckBox;
     private System.Windows.Forms.TextBox mWorkingDirectoryTextBox;
     private System.Windows.Forms.Button mWorkingDirectoryButton;
     private System.Windows.Forms.TabControl mTabControl;
@@ -76,7 +76,7 @@ namespace PritaTra {
       mConfirmFlashCheckBox.Checked= settings.ConfirmFlash;
       mConfirmUploadImageCheckBox.Checked= settings.ConfirmUploadImage;
 
-      mSytledTextCheckBox.Checked = settings.UseStyledTextInCommandBox;
+      mStyledTextCheckBox.Checked = settings.UseStyledTextInCommandBox;
       mNetLogCheckBox.Checked= settings.EnableNetLogOnStartup;
 
       // Drag and Drop
@@ -256,7 +256,7 @@ namespace PritaTra {
       mgr.WorkingDirectory= mWorkingDirectoryTextBox.Text;
       mgr.ConfirmFlash= mConfirmFlashCheckBox.Checked;
       mgr.ConfirmUploadImage= mConfirmUploadImageCheckBox.Checked;
-      mgr.UseStyledTextInCommandBox= mSytledTextCheckBox.Checked;
+      mgr.UseStyledTextInCommandBox= mStyledTextCheckBox.Checked;
       mgr.EnableNetLogOnStartup= mNetLogCheckBox.Checked;
 
       Dirty= false;
@@ -295,7 +295,7 @@ namespace PritaTra {
       this.mBackgroundColorPanel = new System.Windows.Forms.Panel();
       this.mColorDialog = new System.Windows.Forms.ColorDialog();
       this.mFontDialog = new System.Windows.Forms.FontDialog();
-      this.mSytledTextCheckBox = new System.Windows.Forms.CheckBox();
+      this.mStyledTextCheckBox = new System.Windows.Forms.CheckBox();
       this.mWorkingDirectoryTextBox = new System.Windows.Forms.TextBox();
       this.mWorkingDirectoryButton = new System.Windows.Forms.Button();
       this.mTabControl = new System.Windows.Forms.TabControl();
@@ -411,14 +411,14 @@ namespace PritaTra {
       this.mBackgroundColorPanel.TabIndex = 12;
       this.mBackgroundColorPanel.Click += new System.EventHandler(this.BackgroundColorButton_Click);
       // 
-      // mSytledTextCheckBox
+      // mStyledTextCheckBox
       // 
-      this.mSytledTextCheckBox.Location = new System.Drawing.Point(8, 160);
-      this.mSytledTextCheckBox.Name = "mSytledTextCheckBox";
-      this.mSytledTextCheckBox.Size = new System.Drawing.Size(352, 24);
-      this.mSytledTextCheckBox.TabIndex = 4;
-      this.mSytledTextCheckBox.Text = "Use text colors on command input box.";
-      this.mSytledTextCheckBox.CheckedChanged += new System.EventHandler(this.ConfirmCheckBox_CheckedChanged);
+      this.mStyledTextCheckBox.Location = new System.Drawing.Point(8, 160);
+      this.mStyledTextCheckBox.Name = "mStyledTextCheckBox";
+      this.mStyledTextCheckBox.Size = new System.Drawing.Size(352, 24);
+      this.mStyledTextCheckBox.TabIndex = 4;
+      this.mStyledTextCheckBox.Text = "Use text colors on command input box.";
+      this.mStyledTextCheckBox.CheckedChanged += new System.EventHandler(this.ConfirmCheckBox_CheckedChanged);
       // 
       // mWorkingDirectoryTextBox
       // 
@@ -465,7 +465,7 @@ namespace PritaTra {
                                                                                   this.mTextColorButton,
                                                                                   this.mTextColorPanel,
                                                                                   this.mConfirmUploadImageCheckBox,
-                                                                                  this.mSytledTextCheckBox,
+                                                                                  this.mStyledTextCheckBox,
                                                                                   this.mConfirmFlashCheckBox});
       this.mGeneralTabPage.Location = new System.Drawing.Point(4, 22);
       this.mGeneralTabPage.Name = "mGeneralTabPage";

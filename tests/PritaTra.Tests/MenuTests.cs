@@ -117,7 +117,7 @@ namespace PritaTra.Tests
 					System.Reflection.BindingFlags.NonPublic).SetValue(settings, font);
 				typeof(SettingsWindow).GetField("mTextColor", System.Reflection.BindingFlags.Instance |
 					System.Reflection.BindingFlags.NonPublic).SetValue(settings, Color.Blue);
-				((CheckBox)ProgramFixture.Find(settings, "mSytledTextCheckBox")).Checked = true;
+				((CheckBox)ProgramFixture.Find(settings, "mStyledTextCheckBox")).Checked = true;
 				((CheckBox)ProgramFixture.Find(settings, "mConfirmFlashCheckBox")).Checked = false;
 				ProgramFixture.Find(settings, "mWorkingDirectoryTextBox").Text = mProgram.Folder;
 				((Button)ProgramFixture.Find(settings, "mApplyButton")).PerformClick();
@@ -135,7 +135,7 @@ namespace PritaTra.Tests
 
 				SettingsWindow cancelled = new SettingsWindow();
 				cancelled.Show();
-				((CheckBox)ProgramFixture.Find(cancelled, "mSytledTextCheckBox")).Checked = false;
+				((CheckBox)ProgramFixture.Find(cancelled, "mStyledTextCheckBox")).Checked = false;
 				((Button)ProgramFixture.Find(cancelled, "mCancelButton")).PerformClick();
 			});
 			Assert.True(SettingsManager.Instance.UseStyledTextInCommandBox);
