@@ -34,7 +34,7 @@ namespace PritaTra {
     private System.Windows.Forms.TabPage mDragAndDropTabPage;
     private System.Windows.Forms.Button mNewButton;
     private System.Windows.Forms.Button mDeleteButton;
-    private System.Windows.Forms.Button button3;
+    private System.Windows.Forms.Button mEditButton;
     private System.Windows.Forms.ListBox mDragAndDropListBox;
     private System.Windows.Forms.CheckBox mNetLogCheckBox;
 
@@ -302,7 +302,7 @@ namespace PritaTra {
       this.mGeneralTabPage = new System.Windows.Forms.TabPage();
       this.mNetLogCheckBox = new System.Windows.Forms.CheckBox();
       this.mDragAndDropTabPage = new System.Windows.Forms.TabPage();
-      this.button3 = new System.Windows.Forms.Button();
+      this.mEditButton = new System.Windows.Forms.Button();
       this.mDeleteButton = new System.Windows.Forms.Button();
       this.mNewButton = new System.Windows.Forms.Button();
       this.mDragAndDropListBox = new System.Windows.Forms.ListBox();
@@ -485,7 +485,7 @@ namespace PritaTra {
       // mDragAndDropTabPage
       // 
       this.mDragAndDropTabPage.Controls.AddRange(new System.Windows.Forms.Control[] {
-                                                                                      this.button3,
+                                                                                      this.mEditButton,
                                                                                       this.mDeleteButton,
                                                                                       this.mNewButton,
                                                                                       this.mDragAndDropListBox});
@@ -495,14 +495,14 @@ namespace PritaTra {
       this.mDragAndDropTabPage.TabIndex = 1;
       this.mDragAndDropTabPage.Text = "Drag and Drop";
       // 
-      // button3
+      // mEditButton
       // 
-      this.button3.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-      this.button3.Location = new System.Drawing.Point(352, 40);
-      this.button3.Name = "button3";
-      this.button3.TabIndex = 3;
-      this.button3.Text = "Edit";
-      this.button3.Click += new System.EventHandler(this.DragAndDropEditButton_Click);
+      this.mEditButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+      this.mEditButton.Location = new System.Drawing.Point(352, 40);
+      this.mEditButton.Name = "mEditButton";
+      this.mEditButton.TabIndex = 3;
+      this.mEditButton.Text = "Edit";
+      this.mEditButton.Click += new System.EventHandler(this.DragAndDropEditButton_Click);
       // 
       // mDeleteButton
       // 
